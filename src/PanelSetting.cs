@@ -60,6 +60,26 @@ public class PanelSetting : MonoBehaviour
 		GetComponent<Animator>().SetBool("SettingOpen", false);
 		GetComponent<Animator>().SetBool("SettingClose", true);
 	}
+
+	/// <summary>
+	/// Switches the sounds off (1) and on (0); UISound reads the value every frame.
+	/// </summary>
+	public void ClickSound()
+	{
+		UISound.Instance.PlayClick();
+		PlayerPrefs.SetInt(KeySave.sound, PlayerPrefs.GetInt(KeySave.sound, 0) == 1 ? 0 : 1);
+		PlayerPrefs.Save();
+	}
+
+	/// <summary>
+	/// Switches the music off (1) and on (0); BGmusic reads the value every frame.
+	/// </summary>
+	public void ClickMusic()
+	{
+		UISound.Instance.PlayClick();
+		PlayerPrefs.SetInt(KeySave.music, PlayerPrefs.GetInt(KeySave.music, 0) == 1 ? 0 : 1);
+		PlayerPrefs.Save();
+	}
 	#endregion
 	#region Info
 	public void ClickInfo()
