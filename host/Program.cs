@@ -147,6 +147,7 @@ public static class Commands
         Vector3 from = Camera.main.WorldToScreenPoint(g.transform.position);
         Input.SetMouse(from, false);
         EngineLoop.RunFrame();
+        EngineLoop.RunFrame();
         EngineLoop.MouseTarget = g;
         for (int i = 0; i <= 10; i++)
         {

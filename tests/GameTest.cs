@@ -31,7 +31,10 @@ public abstract class GameTest : IDisposable
     public void Dispose()
     {
         Console.SetOut(console);
+        if (Output.Contains("Exception")) System.IO.File.AppendAllText("/tmp/exc.log", GetType().Name + "\n" + Output + "\n\n");
         Time.timeScale = 1;
+        // A win or a loss writes its screenshot on a worker thread a moment later.
+        System.Threading.Thread.Sleep(150);
         try { Directory.Delete(data, true); } catch (IOException) { }
     }
 
@@ -79,7 +82,7 @@ public abstract class GameTest : IDisposable
 
     protected void WinLevel()
     {
-        Run("draw 400 300 500 300", "touch Ball1 Heart", "touch Ball2 Heart", "wait 2");
+        Run("draw 400 300 500 300", "touch Ball1 Heart", "touch Ball2 Heart", "wait 3");
     }
 
     protected string Output { get { return output.ToString(); } }
