@@ -28,10 +28,9 @@ public abstract class GameTest : IDisposable
         Console.SetOut(output);
     }
 
-    public void Dispose()
+    public virtual void Dispose()
     {
         Console.SetOut(console);
-        if (Output.Contains("Exception")) System.IO.File.AppendAllText("/tmp/exc.log", GetType().Name + "\n" + Output + "\n\n");
         Time.timeScale = 1;
         // A win or a loss writes its screenshot on a worker thread a moment later.
         System.Threading.Thread.Sleep(150);

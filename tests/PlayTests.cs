@@ -152,7 +152,9 @@ public class PlayTests : GameTest
         Assert.Null(Obj("txtBonusGold"));
         Assert.Equal("+75", Txt("txtBn"));
         Assert.Equal(13.89f, PlayerPrefs.GetFloat("YourBestC1L1"), 2);
-        Run("click btnNext", "wait 0.1");
+        Run("click btnNext", "wait 0.1", "click btnBack", "wait 0.6", "click PanelSelectLevel/btnBack", "wait 0.5");
+        Assert.Equal(640, Obj("Chapter1/imgCurrentLevel").GetComponent<Image>().sprite.texture.width);
+        Run("click Chapter1", "wait 1", "click Level2", "wait 0.1");
         Assert.Equal(2, PlayerPrefs.GetInt("LoadLevelNumber"));
         Assert.Null(Obj("PanelWin(Clone)"));
         Assert.NotNull(Obj("GameObjectC1(Clone)"));
