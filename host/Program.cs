@@ -24,7 +24,14 @@ public static class Program
         string line;
         while ((line = Console.ReadLine()) != null)
         {
-            Commands.Run(line);
+            try
+            {
+                Commands.Run(line);
+            }
+            catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException)
+            {
+                Console.WriteLine("cannot read the command: " + line);
+            }
         }
         PlayerPrefs.Save();
     }

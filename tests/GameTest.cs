@@ -31,7 +31,6 @@ public abstract class GameTest : IDisposable
     public virtual void Dispose()
     {
         Console.SetOut(console);
-        Time.timeScale = 1;
         // A win or a loss writes its screenshot on a worker thread a moment later.
         System.Threading.Thread.Sleep(150);
         try { Directory.Delete(data, true); } catch (IOException) { }

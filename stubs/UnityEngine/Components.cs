@@ -26,9 +26,8 @@ namespace UnityEngine
 
     public static class Physics2D
     {
-        internal static readonly HashSet<(int, int)> ignored = new HashSet<(int, int)>();
-
-        public static void IgnoreLayerCollision(int layer1, int layer2) { ignored.Add((layer1, layer2)); }
+        /// <summary>Physics is not simulated, so there are no collisions to leave out.</summary>
+        public static void IgnoreLayerCollision(int layer1, int layer2) { }
     }
 
     public enum RigidbodyType2D { Dynamic, Kinematic, Static }

@@ -44,10 +44,16 @@ namespace UnityEngine
             get
             {
                 string dir = Path.GetFullPath(Environment.GetEnvironmentVariable("GAME_DATA") ?? "data");
-                Directory.CreateDirectory(dir);
+                if (dir != created)
+                {
+                    Directory.CreateDirectory(dir);
+                    created = dir;
+                }
                 return dir;
             }
         }
+
+        static string created;
 
         public static void OpenURL(string url) { Console.WriteLine("OpenURL " + url); }
     }
