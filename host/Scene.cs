@@ -653,8 +653,7 @@ public static class Scene
 
         level.hint = Sprite2D("Hint", t, "hint", 0, 0, false).gameObject;
         level.tutorial = Sprite2D("Tutorial", t, "tutorial", 0, 0).gameObject;
-        EngineLoop.AddResource("Chapter1/GameObjectC1LV1", level.gameObject);
-        for (int i = 2; i <= 100; i++) EngineLoop.AddResource("Chapter1/GameObjectC1LV" + i, (UnityEngine.Object)level.gameObject);
+        for (int i = 1; i <= 100; i++) EngineLoop.AddResource("Chapter1/GameObjectC1LV" + i, level.gameObject);
     }
 
     static GameObject Ball(string tag, Transform parent, float x, float y, out SpriteRenderer face)

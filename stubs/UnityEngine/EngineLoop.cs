@@ -52,7 +52,7 @@ namespace UnityEngine
         internal static readonly Dictionary<string, Object> resources = new Dictionary<string, Object>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<Object> toDestroy = new List<Object>();
-        static readonly Dictionary<string, MethodInfo> messages = new Dictionary<string, MethodInfo>();
+        static readonly Dictionary<(Type, string, int), MethodInfo> messages = new Dictionary<(Type, string, int), MethodInfo>();
         static bool inEndOfFrame;
 
         public static bool Loaded { get; private set; }
@@ -77,8 +77,6 @@ namespace UnityEngine
             MarkPrefab(prefab);
             resources[path] = prefab;
         }
-
-        public static void AddResource(string path, Object asset) { resources[path] = asset; }
 
         static void MarkPrefab(GameObject g)
         {
@@ -176,7 +174,7 @@ namespace UnityEngine
 
         internal static MethodInfo FindMessage(Type type, string name, int argCount)
         {
-            string key = type.FullName + ":" + name + ":" + argCount;
+            (Type, string, int) key = (type, name, argCount);
             if (messages.TryGetValue(key, out MethodInfo m)) return m;
             for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
             {
@@ -233,7 +231,7 @@ namespace UnityEngine
                 if (c is MonoBehaviour b && !b.awoken) WakeBehaviour(b);
                 else if (c is MonoBehaviour e && e.enabled && !g.destroyed) e.Call("OnEnable");
             }
-            foreach (Transform t in t_children(g))
+            foreach (Transform t in ChildrenOf(g))
             {
                 if (t.go.active) Wake(t.go);
             }
@@ -256,13 +254,13 @@ namespace UnityEngine
                     StopCoroutines(b);
                 }
             }
-            foreach (Transform t in t_children(g))
+            foreach (Transform t in ChildrenOf(g))
             {
                 if (t.go.active) Sleep(t.go);
             }
         }
 
-        static List<Transform> t_children(GameObject g) { return new List<Transform>(g.transform.children); }
+        static List<Transform> ChildrenOf(GameObject g) { return new List<Transform>(g.transform.children); }
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
