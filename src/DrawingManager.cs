@@ -38,7 +38,8 @@ public class DrawingManager : MonoBehaviour
         {
             return;
         }
-        if (Input.GetMouseButtonDown(0) && inkDown < ProcessInLevel.Instance.limitInk)
+        // A stroke starts only where no object is, so that a press on a draggable block drags it.
+        if (Input.GetMouseButtonDown(0) && inkDown < ProcessInLevel.Instance.limitInk && Physics2D.OverlapPoint(MouseWorld()) == null)
         {
             StartLine(MouseWorld());
         }

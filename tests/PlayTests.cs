@@ -124,6 +124,7 @@ public class PlayTests : GameTest
         Assert.Equal(outline.GetPosition(0), outline.GetPosition(4));
         Run("drag Block 712 576");
         Assert.Equal(1f, Obj("Block").transform.position.x, 1);
+        Assert.Equal(0, GamePlayController.Instance.Drawing.transform.childCount);
     }
 
     [Fact]

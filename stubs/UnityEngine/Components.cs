@@ -28,6 +28,20 @@ namespace UnityEngine
     {
         /// <summary>Physics is not simulated, so there are no collisions to leave out.</summary>
         public static void IgnoreLayerCollision(int layer1, int layer2) { }
+
+        /// <summary>The first enabled box or circle collider of an active object that holds the world point.</summary>
+        public static Collider2D OverlapPoint(Vector2 point)
+        {
+            foreach (GameObject g in EngineLoop.objects)
+            {
+                if (!g.activeInHierarchy) continue;
+                foreach (Collider2D c in g.GetComponents<Collider2D>())
+                {
+                    if (c.enabled && c.Holds(g.transform.InverseTransformPoint(point))) return c;
+                }
+            }
+            return null;
+        }
     }
 
     public enum RigidbodyType2D { Dynamic, Kinematic, Static }
@@ -43,12 +57,19 @@ namespace UnityEngine
     public class Collider2D : Behaviour
     {
         public bool isTrigger;
+
+        internal virtual bool Holds(Vector2 local) { return false; }
     }
 
     public class BoxCollider2D : Collider2D
     {
         public Vector2 size = new Vector2(1, 1);
         public Vector2 offset;
+
+        internal override bool Holds(Vector2 local)
+        {
+            return Math.Abs(local.x - offset.x) <= size.x / 2 && Math.Abs(local.y - offset.y) <= size.y / 2;
+        }
     }
 
     public class PolygonCollider2D : Collider2D
@@ -59,6 +80,8 @@ namespace UnityEngine
     public class CircleCollider2D : Collider2D
     {
         public float radius = 0.5f;
+
+        internal override bool Holds(Vector2 local) { return local.magnitude <= radius; }
     }
 
     public class EdgeCollider2D : Collider2D
