@@ -100,7 +100,11 @@ namespace UnityEngine
             Loaded = true;
             foreach (GameObject g in objects.ToArray())
             {
-                if (g.activeInHierarchy) Wake(g);
+                if (!g.activeInHierarchy) continue;
+                foreach (Component c in g.components.ToArray())
+                {
+                    if (c is MonoBehaviour b && !b.awoken) WakeBehaviour(b);
+                }
             }
         }
 
