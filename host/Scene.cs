@@ -126,6 +126,13 @@ public static class Scene
         return s;
     }
 
+    /// <summary>The gift button with its Spine gift; returns the gift.</summary>
+    static GameObject Gift(Transform parent, UnityAction onClick)
+    {
+        Button gift = Btn("btnGift", parent, onClick);
+        return Spine("SpineGift", gift.transform, "gift", true, ("gift", 1f), ("gift_open", 1f)).gameObject;
+    }
+
     static SpriteRenderer Sprite2D(string name, Transform parent, string sprite, float x, float y, bool active = true)
     {
         SpriteRenderer r = Add<SpriteRenderer>(name, parent, active);
@@ -243,8 +250,7 @@ public static class Scene
         Btn("btnVideo", t, menu.VideoClick);
         Btn("btnLeaderboard", t, leaderboard.OnShowLeaderBoard);
         Btn("btnSignOut", t, leaderboard.OnLogOut);
-        Button gift = Btn("btnGift", t, menu.GiftClick);
-        menu.SpinGift = Spine("SpineGift", gift.transform, "gift", true, ("gift", 1f), ("gift_open", 1f)).gameObject;
+        menu.SpinGift = Gift(t, menu.GiftClick);
         menu.txtComingSoon = Txt("txtComingSoon", t, "Coming soon", false).gameObject;
         menu.panelShop = BuildShop(t);
     }
@@ -340,8 +346,8 @@ public static class Scene
         ui.btnHint = hint.gameObject;
         ui.imgOffHint = Img("imgOffHint", t, "hint_off", false).gameObject;
         Button shop = Btn("btnShop", t, ui.ShowPanelShop);
-        Button gift = Btn("btnGift", t, ui.GiftClick);
-        ui.SpineGift = Spine("SpineGift", gift.transform, "gift", true, ("gift", 1f), ("gift_open", 1f)).gameObject;
+        ui.SpineGift = Gift(t, ui.GiftClick);
+        Button gift = ui.SpineGift.transform.parent.GetComponent<Button>();
         ui.txtComingSoon = Txt("txtComingSoon", t, "Coming soon", false).gameObject;
         Button pause = Btn("btnPause", t, gameplay.PauseGame);
         Button resume = Btn("btnResume", t, gameplay.UnPauseGame);

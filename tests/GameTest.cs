@@ -83,6 +83,9 @@ public abstract class GameTest : IDisposable
         Run("draw 400 300 500 300", "touch Ball1 Heart", "touch Ball2 Heart", "wait 3");
     }
 
+    /// <summary>Today as the game packs it, yyyymmdd.</summary>
+    protected static int Today { get { return DateTime.Now.Year * 10000 + DateTime.Now.Month * 100 + DateTime.Now.Day; } }
+
     protected string Output { get { return output.ToString(); } }
     protected static GameObject Obj(string name) { return Commands.Find(name); }
     protected static string Txt(string name) { return Obj(name).GetComponent<Text>().text; }

@@ -7,8 +7,6 @@ using Xunit;
 /// <summary>The start, the daily login, rate, gift, leaderboards and restore.</summary>
 public class MenuTests : GameTest
 {
-    static int Today { get { return DateTime.Now.Year * 10000 + DateTime.Now.Month * 100 + DateTime.Now.Day; } }
-
     [Fact]
     public void StartShowsMenuDailyLoginAndSignsIn()
     {

@@ -6,8 +6,6 @@ using Xunit;
 /// <summary>The shop, the store, the limited offer, video rewards and the settings.</summary>
 public class ShopTests : GameTest
 {
-    static int Today { get { return DateTime.Now.Year * 10000 + DateTime.Now.Month * 100 + DateTime.Now.Day; } }
-
     [Fact]
     public void ShopTabsBrowseBuyAndUse()
     {

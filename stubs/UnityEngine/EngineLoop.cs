@@ -213,8 +213,8 @@ namespace UnityEngine
             if (!Loaded || !(b is MonoBehaviour m) || !m.go.activeInHierarchy) return;
             if (value)
             {
-                if (!m.awoken) { m.awoken = true; m.Call("Awake"); }
-                m.Call("OnEnable");
+                if (!m.awoken) WakeBehaviour(m);
+                else m.Call("OnEnable");
             }
             else if (m.awoken)
             {
