@@ -103,6 +103,7 @@ public class ProcessInLevel : MonoBehaviour
 
     public void DestroyMap()
     {
+        gameObject.SetActive(false);
         Destroy(gameObject);
     }
 }

@@ -207,7 +207,8 @@ public class PlayTests : GameTest
         Assert.Null(Obj("UIGamePlay"));
         Run("click PanelLost(Clone)/btnShop");
         Assert.NotNull(Obj("PanelShop"));
-        Run("click btnCloseShop", "wait 0.4", "click PanelLost(Clone)/btnRetry", "wait 0.1");
+        Run("click btnCloseShop", "wait 0.4", "click PanelLost(Clone)/btnRetry", "wait 1.5");
+        Assert.False(GamePlayController.Instance.lost);
         Assert.Null(Obj("PanelLost(Clone)"));
         Assert.NotNull(Obj("UIGamePlay"));
         Run("move Ball2 0 -20", "wait 1.2", "click PanelLost(Clone)/btnBack");
