@@ -70,15 +70,15 @@ public class AdsManager : MonoBehaviour
 
         if (PanelReward.Instance != null)
         {
-            if (PanelReward.Instance.done1)
+            if (PanelReward.Instance.done1 && PlayerPrefs.GetInt(KeySave.DoneReward1, 0) == 0)
             {
                 PanelReward.Instance.SetGoldReward100();
             }
-            else if (PanelReward.Instance.done2)
+            else if (PanelReward.Instance.done2 && PlayerPrefs.GetInt(KeySave.DoneReward2, 0) == 0)
             {
                 PanelReward.Instance.SetGoldReward300();
             }
-            else if (PanelReward.Instance.done3)
+            else if (PanelReward.Instance.done3 && PlayerPrefs.GetInt(KeySave.DoneReward3, 0) == 0)
             {
                 PanelReward.Instance.SetGoldReward500();
             }

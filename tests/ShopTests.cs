@@ -124,8 +124,12 @@ public class ShopTests : GameTest
         PlayerPrefs.SetInt("BeforeDayPlay", Today - 1);
         PlayerPrefs.Save();
         Start();
-        Run("click btnCloseDaily", "click btnVideo", "click btnVideo500");
-        Assert.Equal(1400, Gold);
+        Run("click btnCloseDaily", "click btnVideo", "click btnVideo100");
+        Assert.Equal(1000, Gold);
+        Run("click btnClaim", "click btnCloseReward", "wait 0.4", "click btnVideo", "click btnVideo300");
+        Assert.Equal(1300, Gold);
+        Run("click btnClaim", "click btnVideo500", "click btnClaim", "click btnVideo100");
+        Assert.Equal(1800, Gold);
     }
 
     [Fact]
