@@ -156,12 +156,14 @@ public class GateControl : MonoBehaviour {
     }
     /// <summary>
     /// Each coroutine advances t2 only once, after its 0.4 s wait. Progress builds up because a new
-    /// coroutine starts each frame. A rotation of 90 places the exit below the gate; any other
-    /// angle places it to the side.
+    /// coroutine starts each frame. The one that finds t2 at 1 restores physics, pushes once and
+    /// later unlocks; those still waiting then stop. A rotation of 90 places the exit below the
+    /// gate; any other angle places it to the side.
     /// </summary>
     public IEnumerator OutGate2()
     {
         yield return new WaitForSeconds(0.4f);
+        if (moved1) yield break;
         if (addForceRight)
         {
             Vector3 temp = gate2.transform.position; 
@@ -183,6 +185,7 @@ public class GateControl : MonoBehaviour {
             t2 += Time.deltaTime;
             ball1.transform.position = Vector3.Lerp(gate2.transform.position, temp, t2 / 1f);
             ball1.transform.localScale = Vector3.Lerp(new Vector3(0f, 0f, 0f), ballLocalScale1, t2 / 1f);
+            yield break;
  
         }
         else
@@ -217,6 +220,7 @@ public class GateControl : MonoBehaviour {
                 t2 += Time.deltaTime;
                 ball1.transform.position = Vector3.Lerp(gate2.transform.position, temp, t2 / 1f);
                 ball1.transform.localScale = Vector3.Lerp(new Vector3(0f, 0f, 0f), ballLocalScale1, t2 / 1f);
+                yield break;
             }
             else
             {
@@ -228,9 +232,11 @@ public class GateControl : MonoBehaviour {
             }
         }
         
-        // The ball stays locked for 1.5 s after leaving, so it cannot re-enter at once.
+        // The ball stays locked for 1.5 s after leaving, so it cannot re-enter at once: a touch in
+        // that time is dropped.
         yield return new WaitForSeconds(1.5f);
         t1 = t2 = 0;
+        inGate1a = false;
         getInforBall1 = false;
                 ball1 = null;
         moved1 = false;
@@ -242,6 +248,7 @@ public class GateControl : MonoBehaviour {
     public IEnumerator OutGate22()
     {
         yield return new WaitForSeconds(0.4f);
+        if (moved2) yield break;
         if (addForceRight)
         {
             Vector3 temp = gate2.transform.position; // width include ball radius 
@@ -263,6 +270,7 @@ public class GateControl : MonoBehaviour {
                 t4 += Time.deltaTime;
                 ball2.transform.position = Vector3.Lerp(gate2.transform.position, temp, t4 / 1f);
                 ball2.transform.localScale = Vector3.Lerp(new Vector3(0f, 0f, 0f), ballLocalScale2, t4 / 1f);
+                yield break;
 
             }
             else
@@ -297,6 +305,7 @@ public class GateControl : MonoBehaviour {
                 t4 += Time.deltaTime;
                 ball2.transform.position = Vector3.Lerp(gate2.transform.position, temp, t4 / 1f);
                 ball2.transform.localScale = Vector3.Lerp(new Vector3(0f, 0f, 0f), ballLocalScale2, t4 / 1f);
+                yield break;
             }
             else
             {
@@ -310,6 +319,7 @@ public class GateControl : MonoBehaviour {
         }
         yield return new WaitForSeconds(1.5f);
         t3 = t4 = 0;
+        inGate1b = false;
         getInforBall2 = false;
         ball2 = null;
         moved2 = false;

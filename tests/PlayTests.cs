@@ -109,6 +109,11 @@ public class PlayTests : GameTest
         Run("touch Ball1 Gate1", "wait 3");
         Assert.Equal(6.7f, Obj("Ball1").transform.position.x, 2);
         Assert.Equal(RigidbodyType2D.Dynamic, Obj("Ball1").GetComponent<Rigidbody2D>().bodyType);
+        Assert.Equal(new Vector2(2, 0), Obj("Ball1").GetComponent<Rigidbody2D>().velocity);
+        // A touch within the 1.5 s lock is dropped; one after it makes a whole trip.
+        Run("touch Ball1 Gate1", "wait 1", "touch Ball1 Gate1", "wait 3");
+        Assert.Equal(6.7f, Obj("Ball1").transform.position.x, 2);
+        Assert.DoesNotContain("Exception", Output);
 
         Run("touch Ball2 Spring");
         SpringJoint2D spring = Obj("Spring").GetComponent<SpringJoint2D>();
