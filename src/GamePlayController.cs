@@ -348,6 +348,13 @@ public class GamePlayController : MonoBehaviour {
         image.Apply();
         // Downscales to 640x360 for the thumbnail shown on the level-select panel.
         Texture2D newScreenshot = ScaleTexture(image, 640, 360);
+        // The full-screen capture and the last outcome's screenshot are no longer shown.
+        Destroy(image);
+        if (sprite != null)
+        {
+            Destroy(sprite.texture);
+            Destroy(sprite);
+        }
 
         sprite = Sprite.Create(newScreenshot, new Rect(0, 0, newScreenshot.width, newScreenshot.height), new Vector2(0.5f, 0.5f));
         byte[] imageBytes = newScreenshot.EncodeToPNG();
@@ -355,10 +362,11 @@ public class GamePlayController : MonoBehaviour {
         string path = Application.persistentDataPath + "/ScreenShotC" + chapterNum + "Lv" + lvNum + ".png";
 				// The PNG is written on a worker thread so the frame does not stall. The byte
 				// array is fully encoded before the thread starts.
-				new System.Threading.Thread(() => {
+				System.Threading.Thread writer = new System.Threading.Thread(() => {
 				    Thread.Sleep(100);
 				    File.WriteAllBytes(path, imageBytes);
-				}).Start();
+				});
+				writer.Start();
 
 
 
@@ -375,8 +383,8 @@ public class GamePlayController : MonoBehaviour {
             UIController.Instance.ShowPanelWin();
         }
         yield return new WaitForSeconds(0.1f);
-        // Reloads the thumbnails after the win panel appears; the file write may still be running
-        // at this point.
+        // Reloads the thumbnails after the win panel appears, once the file is written.
+        writer.Join();
         PanelSelectLevel.GetComponent<PanelSelectLevel>().LoadImage();
 
     }
@@ -415,6 +423,13 @@ public class GamePlayController : MonoBehaviour {
         image.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
         image.Apply();
         Texture2D newScreenshot = ScaleTexture(image, 512, 288);
+        // The full-screen capture and the last outcome's screenshot are no longer shown.
+        Destroy(image);
+        if (sprite != null)
+        {
+            Destroy(sprite.texture);
+            Destroy(sprite);
+        }
 
         sprite = Sprite.Create(newScreenshot, new Rect(0, 0, newScreenshot.width, newScreenshot.height), new Vector2(0.5f, 0.5f));
         byte[] imageBytes = newScreenshot.EncodeToPNG();
@@ -497,7 +512,7 @@ public class GamePlayController : MonoBehaviour {
     #region Database
     IEnumerator PostPoint(long id, int chapter, int level, float point)
     {
-        UnityWebRequest www = UnityWebRequest.Get("http://203.0.113.10:8081/api/UsersPoint/UpdateUsersPoint?UserId=" + id + "&ChapterId=" + chapter + "&LevelId=" + level + "&Point=" + point);
+        using UnityWebRequest www = UnityWebRequest.Get("http://203.0.113.10:8081/api/UsersPoint/UpdateUsersPoint?UserId=" + id + "&ChapterId=" + chapter + "&LevelId=" + level + "&Point=" + point);
         yield return www.SendWebRequest();
 
         if (www.isNetworkError || www.isHttpError)

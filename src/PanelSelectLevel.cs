@@ -393,7 +393,8 @@ public class PanelSelectLevel : MonoBehaviour
     /// <summary>
     /// Called after a level is played. The panel is activated first so its coroutines can run, and
     /// Wait hides it again at the end of the frame. Only the played tile is repainted, plus the
-    /// lock state of the next tile (level + 1), which this result may unlock.
+    /// lock state of the next tile (level + 1), which this result may unlock. The tile's old
+    /// screenshot texture is freed.
     /// </summary>
     public void LoadImage()
     {
@@ -407,6 +408,7 @@ public class PanelSelectLevel : MonoBehaviour
 
         if (chapter == 1)
         {
+            if (ImageChapter1[level - 1] != null) Destroy(ImageChapter1[level - 1].texture);
             ImageChapter1[level - 1] = s;
             container.GetChild(level - 1).GetComponent<Image>().sprite = ImageChapter1[level - 1];
             int scaleS = PlayerPrefs.GetInt("StarLevel" + level + "Chapter1", 0);
@@ -415,6 +417,7 @@ public class PanelSelectLevel : MonoBehaviour
         }
         if (chapter == 2)
         {
+            if (ImageChapter2[level - 1] != null) Destroy(ImageChapter2[level - 1].texture);
             ImageChapter2[level - 1] = s;
             container.GetChild(level - 1).GetComponent<Image>().sprite = ImageChapter2[level - 1];
             int scaleS = PlayerPrefs.GetInt("StarLevel" + level + "Chapter2", 0);
@@ -423,6 +426,7 @@ public class PanelSelectLevel : MonoBehaviour
         }
         if (chapter == 3)
         {
+            if (ImageChapter3[level - 1] != null) Destroy(ImageChapter3[level - 1].texture);
             ImageChapter3[level - 1] = s;
             container.GetChild(level - 1).GetComponent<Image>().sprite = ImageChapter3[level - 1];
             int scaleS = PlayerPrefs.GetInt("StarLevel" + level + "Chapter3", 0);
@@ -431,6 +435,7 @@ public class PanelSelectLevel : MonoBehaviour
         }
         if (chapter == 4)
         {
+            if (ImageChapter4[level - 1] != null) Destroy(ImageChapter4[level - 1].texture);
             ImageChapter4[level - 1] = s;
             container.GetChild(level - 1).GetComponent<Image>().sprite = ImageChapter4[level - 1];
             int scaleS = PlayerPrefs.GetInt("StarLevel" + level + "Chapter4", 0);
@@ -439,6 +444,7 @@ public class PanelSelectLevel : MonoBehaviour
         }
         if (chapter == 5)
         {
+            if (ImageChapter5[level - 1] != null) Destroy(ImageChapter5[level - 1].texture);
             ImageChapter5[level - 1] = s;
             container.GetChild(level - 1).GetComponent<Image>().sprite = ImageChapter5[level - 1];
             int scaleS = PlayerPrefs.GetInt("StarLevel" + level + "Chapter5", 0);
@@ -690,7 +696,7 @@ public class PanelSelectLevel : MonoBehaviour
         int chapter = PlayerPrefs.GetInt("ChapterNumber");
         // This is the same unlock rule the lock overlay shows. A locked tile does nothing when
         // clicked.
-        if ((chapter == 1 && numberLevel == 1) || PlayerPrefs.GetInt("StarLevel" + (numberLevel - 1) + "Chapter" + chapter, 0) > 0)
+        if ((chapter == 1 && numberLevel == 1) || PlayerPrefs.GetInt(numberLevel == 1 ? "StarLevel100Chapter" + (chapter - 1) : "StarLevel" + (numberLevel - 1) + "Chapter" + chapter, 0) > 0)
         {
             PlayerPrefs.SetInt("LoadLevelNumber", numberLevel);
             PlayerPrefs.Save();

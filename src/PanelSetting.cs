@@ -173,7 +173,7 @@ public class PanelSetting : MonoBehaviour
 
 	IEnumerator _ChangeName(long id, string name, string idDeviceUserName)
 	{
-		UnityWebRequest www = UnityWebRequest.Get("http://203.0.113.10:8081/api/Users/UpdateUsers?Id=" + id + "&FullName=" + Uri.EscapeDataString(name ?? string.Empty) + "&UserName=" + Uri.EscapeDataString(idDeviceUserName ?? string.Empty));
+		using UnityWebRequest www = UnityWebRequest.Get("http://203.0.113.10:8081/api/Users/UpdateUsers?Id=" + id + "&FullName=" + Uri.EscapeDataString(name ?? string.Empty) + "&UserName=" + Uri.EscapeDataString(idDeviceUserName ?? string.Empty));
 		yield return www.SendWebRequest();
 
 		if (www.isNetworkError || www.isHttpError)

@@ -20,7 +20,10 @@ public class PanelStory : MonoBehaviour
     public void ShowStoryChapter1()
     {
         spineStory.gameObject.SetActive(true);
-        spineStory.AnimationState.Complete += delegate (Spine.TrackEntry a) { FadeOut1(); };
+        // The handler takes itself off, so a later story on the same spine does not run it.
+        Spine.AnimationState.TrackEntryDelegate complete = null;
+        complete = delegate (Spine.TrackEntry a) { spineStory.AnimationState.Complete -= complete; FadeOut1(); };
+        spineStory.AnimationState.Complete += complete;
         spineStory.timeScale = 0f;
         StartCoroutine(_ShowChapter1());
     }
@@ -61,7 +64,10 @@ public class PanelStory : MonoBehaviour
     public void ShowEndStoryChapter1()
     {
         spineStory.gameObject.SetActive(true);
-        spineStory.AnimationState.Complete += delegate (Spine.TrackEntry a) { FadeOut2(); };
+        // The handler takes itself off, so a later story on the same spine does not run it.
+        Spine.AnimationState.TrackEntryDelegate complete = null;
+        complete = delegate (Spine.TrackEntry a) { spineStory.AnimationState.Complete -= complete; FadeOut2(); };
+        spineStory.AnimationState.Complete += complete;
         spineStory.AnimationState.SetAnimation(0, "chapter2", false);
         spineStory.timeScale = 0f;
         StartCoroutine(_ShowEndChapter1());

@@ -191,7 +191,7 @@ public class PanelWin : MonoBehaviour
 
     IEnumerator _PostName(string idDeviceUserName, string name)
     {
-        UnityWebRequest www = UnityWebRequest.Get("http://203.0.113.10:8081/api/Users/InsertUsers/?FullName=" + UnityWebRequest.EscapeURL(name) + "&UserName=" + UnityWebRequest.EscapeURL(idDeviceUserName));
+        using UnityWebRequest www = UnityWebRequest.Get("http://203.0.113.10:8081/api/Users/InsertUsers/?FullName=" + UnityWebRequest.EscapeURL(name) + "&UserName=" + UnityWebRequest.EscapeURL(idDeviceUserName));
         yield return www.SendWebRequest();
 
         if (www.isNetworkError || www.isHttpError)
@@ -207,7 +207,7 @@ public class PanelWin : MonoBehaviour
     IEnumerator _GetTopPoint(int chapter, int level)
     {
         yield return new WaitForSeconds(0.3f);
-        UnityWebRequest www = UnityWebRequest.Get("http://203.0.113.10:8081/api/UsersPoint/GetTop3?ChapterId=" + chapter + "&LevelId=" + level);
+        using UnityWebRequest www = UnityWebRequest.Get("http://203.0.113.10:8081/api/UsersPoint/GetTop3?ChapterId=" + chapter + "&LevelId=" + level);
         yield return www.SendWebRequest();
 
         if (www.isNetworkError || www.isHttpError)
@@ -591,7 +591,7 @@ public class PanelWin : MonoBehaviour
 
     IEnumerator PostName(string idDeviceUserName, string name, int chapter, int level, float point)
     {
-        UnityWebRequest www = UnityWebRequest.Get("http://203.0.113.10:8081/api/Users/InsertUsers/?FullName=" + UnityWebRequest.EscapeURL(name) + "&UserName=" + UnityWebRequest.EscapeURL(idDeviceUserName));
+        using UnityWebRequest www = UnityWebRequest.Get("http://203.0.113.10:8081/api/Users/InsertUsers/?FullName=" + UnityWebRequest.EscapeURL(name) + "&UserName=" + UnityWebRequest.EscapeURL(idDeviceUserName));
         yield return www.SendWebRequest();
 
         if (www.isNetworkError || www.isHttpError)
@@ -604,7 +604,7 @@ public class PanelWin : MonoBehaviour
 
             if (jsonData.Length == 45)
             {
-                UnityWebRequest www1 = UnityWebRequest.Get("http://203.0.113.10:8081/api/Users/GetAll");
+                using UnityWebRequest www1 = UnityWebRequest.Get("http://203.0.113.10:8081/api/Users/GetAll");
                 yield return www1.SendWebRequest();
                 if (www1.isNetworkError || www1.isHttpError)
                 {
@@ -623,7 +623,10 @@ public class PanelWin : MonoBehaviour
                             break;
                         }
                     }
-                    UnityWebRequest www3 = UnityWebRequest.Get("http://203.0.113.10:8081/api/Users/DeleteUsers?Id=" + idd + "&");
+                    // With no listed user for this device there is nothing to delete, and posting
+                    // again would only get the same answer.
+                    if (idd == 0) yield break;
+                    using UnityWebRequest www3 = UnityWebRequest.Get("http://203.0.113.10:8081/api/Users/DeleteUsers?Id=" + idd + "&");
                     yield return www3.SendWebRequest();
                     if (www3.isNetworkError || www3.isHttpError)
                     {

@@ -321,14 +321,14 @@ public class UIController : MonoBehaviour {
 
     }
     /// <summary>
-    /// float.Parse throws on empty or non-numeric text.
+    /// Empty or non-numeric text leaves the limit as it is.
     /// </summary>
     public void SetLimitInk()
     {
-        if(ink.text != null)
+        if(float.TryParse(ink.text.Trim(), out float limit))
         {
             Debug.Log(ink.text);
-            ProcessInLevel.Instance.limitInk =float.Parse(ink.text.Trim());
+            ProcessInLevel.Instance.limitInk =limit;
         }
     }
     /// <summary>

@@ -153,7 +153,9 @@ public class PlayTests : GameTest
         Assert.Equal(640, page.container.GetChild(0).GetComponent<Image>().sprite.texture.width);
         Assert.Equal(5, page.container.GetChild(1).childCount);
 
+        Sprite firstShot = GamePlayController.Instance.sprite;
         Run("click btnRetry", "wait 0.1", "draw 400 300 600 300", "touch Ball1 Heart", "touch Ball2 Heart", "wait 3");
+        Assert.True(firstShot.texture == null);
         Assert.Equal(75, Gold);
         Assert.Null(Obj("txtBonusGold"));
         Assert.Equal("+75", Txt("txtBn"));
@@ -216,7 +218,10 @@ public class PlayTests : GameTest
         Assert.False(GamePlayController.Instance.lost);
         Assert.Null(Obj("PanelLost(Clone)"));
         Assert.NotNull(Obj("UIGamePlay"));
-        Run("move Ball2 0 -20", "wait 1.2", "click PanelLost(Clone)/btnBack");
+        Sprite firstShot = GamePlayController.Instance.sprite;
+        Run("move Ball2 0 -20", "wait 1.2");
+        Assert.True(firstShot.texture == null);
+        Run("click PanelLost(Clone)/btnBack");
         Assert.NotNull(Obj("PanelSelectLevel"));
     }
 

@@ -28,7 +28,7 @@ namespace UnityEngine.Networking
         }
     }
 
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         const string FixedServer = "203.0.113.10:8081";
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(5) };
@@ -42,6 +42,9 @@ namespace UnityEngine.Networking
         public static UnityWebRequest Get(string uri) { return new UnityWebRequest { url = uri }; }
 
         public static string EscapeURL(string s) { return WebUtility.UrlEncode(s); }
+
+        /// <summary>The engine frees the request's native side here; this one holds nothing to free.</summary>
+        public void Dispose() { }
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
