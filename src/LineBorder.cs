@@ -7,8 +7,8 @@ using UnityEngine;
 public class LineBorder : MonoBehaviour
 {
     public GameObject myGameObject;
-    PolygonCollider2D pColider;
-    BoxCollider2D bColider;
+    PolygonCollider2D pCollider;
+    BoxCollider2D bCollider;
     public Material Border;
 
     public Color StartColor = new Color32(93, 70, 163, 255);
@@ -20,17 +20,17 @@ public class LineBorder : MonoBehaviour
         // other collider type gets no outline.
         if (myGameObject.GetComponent<Collider2D>() is PolygonCollider2D)
         {
-            pColider = myGameObject.GetComponent<PolygonCollider2D>();
-            highlightAroundCollider(pColider, StartColor, EndColor, 0.06f);
+            pCollider = myGameObject.GetComponent<PolygonCollider2D>();
+            highlightAroundCollider(pCollider, StartColor, EndColor, 0.06f);
         }
         else if (myGameObject.GetComponent<Collider2D>() is BoxCollider2D)
         {
-            bColider = myGameObject.GetComponent<BoxCollider2D>();
-            highlightAroundCollider(bColider, StartColor, EndColor, 0.06f);
+            bCollider = myGameObject.GetComponent<BoxCollider2D>();
+            highlightAroundCollider(bCollider, StartColor, EndColor, 0.06f);
         }      
     }
 
-    void highlightAroundCollider(Component cpType, Color beginColor, Color endColor, float hightlightSize)
+    void highlightAroundCollider(Component cpType, Color beginColor, Color endColor, float highlightSize)
     {
         // This looks for a LineRenderer on this object, but a new one is added to the collider's
         // object, so the two differ when myGameObject is not this object.
@@ -49,8 +49,8 @@ public class LineBorder : MonoBehaviour
             //set the colour and size values for the highlight
             lineRenderer.startColor = beginColor;
             lineRenderer.endColor = endColor;
-            lineRenderer.startWidth = hightlightSize;
-            lineRenderer.endWidth = hightlightSize;
+            lineRenderer.startWidth = highlightSize;
+            lineRenderer.endWidth = highlightSize;
             //Move all the points to world space
             for (int i = 0; i < allPoints.Length; i++)
             {
@@ -77,33 +77,30 @@ public class LineBorder : MonoBehaviour
         }
         else if (cpType is BoxCollider2D)
         {
-            BoxCollider2D Col = cpType.GetComponent(typeof(BoxCollider2D)) as BoxCollider2D;
-            Vector2 s = new Vector2(Col.size.x, Col.size.y);
-            Vector2 o = new Vector2(Col.offset.x, Col.offset.y);
+            BoxCollider2D col = cpType as BoxCollider2D;
+            Vector2 s = col.size;
+            Vector2 o = col.offset;
 
             float yTop = o.y + s.y / 2;
             float yBot = o.y - s.y / 2;
 
-            // The names are swapped: xRig holds the smaller x and xLef the larger. For size 2 and
-            // offset 0, xRig is -1 and xLef is 1.
-            float xRig = o.x - s.x / 2;
-            float xLef = o.x + s.x / 2;
+            float xLef = o.x - s.x / 2;
+            float xRig = o.x + s.x / 2;
 
-            Vector2 topLef = new Vector2(xRig, yTop);
-            Vector2 topRig = new Vector2(xLef, yTop);
-            Vector2 botRig = new Vector2(xRig, yBot);
+            Vector2 topLef = new Vector2(xLef, yTop);
+            Vector2 topRig = new Vector2(xRig, yTop);
             Vector2 botLef = new Vector2(xLef, yBot);
+            Vector2 botRig = new Vector2(xRig, yBot);
 
-            // This point order joins the corners top, top, bottom, bottom, which with the closing
-            // point gives the sequence left-top, right-top, right-bottom, left-bottom, back to
-            // left-top.
-            Vector2[] allPoints = new Vector2[] { topLef, topRig, botLef, botRig };
+            // With the closing point the outline runs left-top, right-top, right-bottom,
+            // left-bottom, back to left-top.
+            Vector2[] allPoints = new Vector2[] { topLef, topRig, botRig, botLef };
 
             //set the colour and size values for the highlight
             lineRenderer.startColor = beginColor;
             lineRenderer.endColor = endColor;
-            lineRenderer.startWidth = hightlightSize;
-            lineRenderer.endWidth = hightlightSize;
+            lineRenderer.startWidth = highlightSize;
+            lineRenderer.endWidth = highlightSize;
             //Move all the points to world space
             for (int i = 0; i < allPoints.Length; i++)
             {
