@@ -68,16 +68,16 @@ public class HeartCollision : MonoBehaviour {
 
     void ChamBall(GameObject go)
     {
-        int xx = 0;
+        int count = 0;
         for (int i = 0; i < 2; i++)
         {
             if (bChamball[i] == true)
             {
-                xx++;
+                count++;
             }
         }
         // The side animation plays only for the first ball; the second triggers Cham2Ball.
-        if (xx == 1)
+        if (count == 1)
         {
             ProcessInLevel.Instance.Cham1Ball(go);
             if (left == true)
@@ -91,7 +91,7 @@ public class HeartCollision : MonoBehaviour {
             }
 
         }
-        else if (xx == 2)
+        else if (count == 2)
         {
             ProcessInLevel.Instance.Cham2Ball(go);
         }
@@ -100,7 +100,7 @@ public class HeartCollision : MonoBehaviour {
     public void OnLeft()
     {
         SpineHeartLeft.gameObject.SetActive(true);
-        StartCoroutine(SL());
+        StartCoroutine(EndLeft());
         
     }
 
@@ -108,7 +108,7 @@ public class HeartCollision : MonoBehaviour {
     /// The static heart is hidden half a second in; the left animation lasts 3.5 s in total, the
     /// right one 3.1 s.
     /// </summary>
-    IEnumerator SL()
+    IEnumerator EndLeft()
     {
         
         yield return new WaitForSeconds(0.5f);
@@ -121,10 +121,10 @@ public class HeartCollision : MonoBehaviour {
     {
         SpineHeartRight.gameObject.SetActive(true);
 
-        StartCoroutine(SR());
+        StartCoroutine(EndRight());
     }
 
-    IEnumerator SR()
+    IEnumerator EndRight()
     {
         
         yield return new WaitForSeconds(0.5f);

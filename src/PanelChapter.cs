@@ -43,7 +43,7 @@ public class PanelChapter : MonoBehaviour
     {
         // Chapter N unlocks once level 100 of chapter N-1 has at least one star. Chapter must be 2
         // or higher, or index chapter - 2 would go out of range.
-        if (PlayerPrefs.GetInt("StarLevel100" + "Chapter" + (chapter - 1), 0) > 0)
+        if (PlayerPrefs.GetInt("StarLevel100Chapter" + (chapter - 1), 0) > 0)
         {
             // These child indices (1, 2, 3 and 5) assume a fixed prefab hierarchy, so reordering
             // children breaks the lookup.
@@ -72,7 +72,7 @@ public class PanelChapter : MonoBehaviour
             CurrentLevel[i].sprite = imageDefault;
         }
         int[] currentLevel = new int[5];
-        int[] totalPageMap = new int[5];
+        int[] currentPage = new int[5];
         for (int i = 0; i < currentLevel.Length; i++)
         {
         // A missing key reads as 0, which leaves the default image for that chapter.
@@ -81,19 +81,19 @@ public class PanelChapter : MonoBehaviour
         //Xác định map nào để show image
         if (currentLevel[i] <= 6)
         {
-            totalPageMap[i] = 0;
+            currentPage[i] = 0;
         }
         else
         {
             if (currentLevel[i] % 6 == 0)
             {
-                totalPageMap[i] = currentLevel[i] / 6 - 1;
+                currentPage[i] = currentLevel[i] / 6 - 1;
             }
             else
             {
                 if (currentLevel[i] > 6)
                 {
-                   totalPageMap[i] = currentLevel[i] / 6;
+                   currentPage[i] = currentLevel[i] / 6;
                 }
             }
         }
@@ -104,33 +104,33 @@ public class PanelChapter : MonoBehaviour
         PanelSelectLevel panelSelectLevel = UIController.Instance.PanelSelectLevel.GetComponent<PanelSelectLevel>();
 
         //show image level 1 trên Panel Home
-        if (currentLevel[0] > 0 && panelSelectLevel.ImageChapter1[totalPageMap[0] * 6] != null)
+        if (currentLevel[0] > 0 && panelSelectLevel.ImageChapter1[currentPage[0] * 6] != null)
         {
-            CurrentLevel[0].sprite = panelSelectLevel.ImageChapter1[totalPageMap[0] * 6];
+            CurrentLevel[0].sprite = panelSelectLevel.ImageChapter1[currentPage[0] * 6];
         }
 
         //show image level 2 trên Panel Home
-        if (currentLevel[1] > 0 && panelSelectLevel.ImageChapter2[totalPageMap[1] * 6] != null)
+        if (currentLevel[1] > 0 && panelSelectLevel.ImageChapter2[currentPage[1] * 6] != null)
         {
-            CurrentLevel[1].sprite = panelSelectLevel.ImageChapter2[totalPageMap[1] * 6];
+            CurrentLevel[1].sprite = panelSelectLevel.ImageChapter2[currentPage[1] * 6];
         }
 
         //show image level 3 trên Panel Home
-        if (currentLevel[2] > 0 && panelSelectLevel.ImageChapter3[totalPageMap[2] * 6] != null)
+        if (currentLevel[2] > 0 && panelSelectLevel.ImageChapter3[currentPage[2] * 6] != null)
         {
-            CurrentLevel[2].sprite = panelSelectLevel.ImageChapter3[totalPageMap[2] * 6];
+            CurrentLevel[2].sprite = panelSelectLevel.ImageChapter3[currentPage[2] * 6];
         }
 
         //show image level 4 trên Panel Home
-        if (currentLevel[3] > 0 && panelSelectLevel.ImageChapter4[totalPageMap[3] * 6] != null)
+        if (currentLevel[3] > 0 && panelSelectLevel.ImageChapter4[currentPage[3] * 6] != null)
         {
-            CurrentLevel[3].sprite = panelSelectLevel.ImageChapter4[totalPageMap[3] * 6];
+            CurrentLevel[3].sprite = panelSelectLevel.ImageChapter4[currentPage[3] * 6];
         }
 
         //show image level 5 trên Panel Home
-        if (currentLevel[4] > 0 && panelSelectLevel.ImageChapter5[totalPageMap[4] * 6] != null)
+        if (currentLevel[4] > 0 && panelSelectLevel.ImageChapter5[currentPage[4] * 6] != null)
         {
-            CurrentLevel[4].sprite = panelSelectLevel.ImageChapter5[totalPageMap[4] * 6];
+            CurrentLevel[4].sprite = panelSelectLevel.ImageChapter5[currentPage[4] * 6];
         }
 
         int TotalStar = 0;
@@ -141,7 +141,7 @@ public class PanelChapter : MonoBehaviour
             // the count, so 7 shows as "007/300".
             for (int j = 0; j < 100; j++)
             {
-                starChapter += PlayerPrefs.GetInt("StarLevel" + (j + 1) + "" + "Chapter" + (i + 1), 0);
+                starChapter += PlayerPrefs.GetInt("StarLevel" + (j + 1) + "Chapter" + (i + 1), 0);
                 StarNum[i].text = string.Format("{0:000}", starChapter) + "/300";
 
             }
@@ -190,20 +190,20 @@ public class PanelChapter : MonoBehaviour
                 {
                     // The previous ChapterNumber is read before it is overwritten, so
                     // HideAnimChapter can skip reloading images when the chapter is unchanged.
-                    int i = PlayerPrefs.GetInt(KeySave.ChapterNumber);
+                    int previousChapter = PlayerPrefs.GetInt(KeySave.ChapterNumber);
 
                     UIController.Instance.ShowAnimChapter();
                     left.SetActive(false); right.SetActive(false); scroll.SetActive(false);
                     PlayerPrefs.SetInt(KeySave.ChapterNumber, indexChapter);
                     PlayerPrefs.Save();
-                    StartCoroutine(HideAnimChapter(indexChapter,i));
+                    StartCoroutine(HideAnimChapter(indexChapter, previousChapter));
                 }
             }
 
             if (indexChapter == 2)
             {
                 txtComingSoon.SetActive(true);
-                StartCoroutine(CMS());
+                StartCoroutine(HideComingSoon());
             }
         }
     }
@@ -220,13 +220,13 @@ public class PanelChapter : MonoBehaviour
         
         int indexChapter = 1;
 
-        int i = PlayerPrefs.GetInt(KeySave.ChapterNumber);
+        int previousChapter = PlayerPrefs.GetInt(KeySave.ChapterNumber);
 
         UIController.Instance.ShowAnimChapter();
         left.SetActive(false); right.SetActive(false); scroll.SetActive(false);
         PlayerPrefs.SetInt(KeySave.ChapterNumber, indexChapter);
         PlayerPrefs.Save();
-        StartCoroutine(HideAnimChapter(indexChapter, i));
+        StartCoroutine(HideAnimChapter(indexChapter, previousChapter));
         
         
     }
@@ -238,20 +238,20 @@ public class PanelChapter : MonoBehaviour
         PanelStory.Instance.ShowStoryChapter1();
     }
 
-    IEnumerator CMS()
+    IEnumerator HideComingSoon()
     {
         yield return new WaitForSeconds(2);
         txtComingSoon.SetActive(false);
     }
 
-    IEnumerator HideAnimChapter(int chapter, int c)
+    IEnumerator HideAnimChapter(int chapter, int previousChapter)
     {
         UIController.Instance.ShowPanelSelectLevel();
         // Waits one frame after showing the level panel before reloading images, then lets the
         // chapter animation play for about 0.35 s before hiding it and this page.
         yield return new WaitForEndOfFrame();
         
-        if (chapter != c)
+        if (chapter != previousChapter)
         {
             UIController.Instance.ReloadImageLevel(chapter);
         }

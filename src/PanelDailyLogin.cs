@@ -138,13 +138,13 @@ public class PanelDailyLogin : MonoBehaviour {
 		// The day number is taken from the clicked button's name after its first six characters,
 		// so the buttons need names with a six-character prefix followed by a number from 1 to 7.
 		// Any other name makes int.Parse throw.
-		int i = int.Parse (EventSystem.current.currentSelectedGameObject.name.Substring (6));
+		int clickedDay = int.Parse (EventSystem.current.currentSelectedGameObject.name.Substring (6));
 		// Only today's slot can pay out. Clicking any other day does nothing.
-		if (day == i) {
+		if (day == clickedDay) {
 			// Gold is read before the switch and written back after it, even when nothing is
 			// granted. In that case the stored value is simply rewritten unchanged.
 			int gold = PlayerPrefs.GetInt ("Gold", 0);
-			switch (i) {
+			switch (clickedDay) {
 			case 1:
 				if (!received [0]) {
                         if(week==1) { gold += 100; txtNumGet.text = "+100"; }

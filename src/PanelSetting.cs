@@ -28,9 +28,9 @@ public class PanelSetting : MonoBehaviour
 	{
 		UISound.Instance.PlayClose();
 		GetComponent<Animator>().SetBool("closePanel", true);
-		StartCoroutine(ClosePanalSetting());
+		StartCoroutine(ClosePanelSetting());
 	}
-	IEnumerator ClosePanalSetting()
+	IEnumerator ClosePanelSetting()
 	{
 		UISound.Instance.PlayClose();
 		if (PlayerPrefs.GetInt("RemoveAds", 0) == 0)

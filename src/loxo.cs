@@ -33,7 +33,7 @@ public class loxo : MonoBehaviour
 
                     GetComponent<SpringJoint2D>().distance = 1.4f;
                     lx.GetComponent<Animator>().enabled = true;
-                    StartCoroutine(X());
+                    StartCoroutine(ResetDistance());
                 }
 
             }
@@ -49,13 +49,13 @@ public class loxo : MonoBehaviour
 
                     GetComponent<SpringJoint2D>().frequency = 0.6f;
                     lx.GetComponent<Animator>().enabled = true;
-                    StartCoroutine(Up());
+                    StartCoroutine(ResetFrequency());
                 }
             }
         }
 
     }
-    IEnumerator Up()
+    IEnumerator ResetFrequency()
     {
         yield return new WaitForSeconds(0.5f);
         GetComponent<SpringJoint2D>().frequency = frequency;
@@ -64,7 +64,7 @@ public class loxo : MonoBehaviour
         lx.GetComponent<Animator>().enabled = false;
         cham = false;
     }
-    IEnumerator X()
+    IEnumerator ResetDistance()
     {
         yield return new WaitForSeconds(0.5f);
         GetComponent<SpringJoint2D>().distance = distance;
