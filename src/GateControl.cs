@@ -113,7 +113,7 @@ public class GateControl : MonoBehaviour {
             if (t1 < 1)
             {
                 t1 += Time.deltaTime;
-                ball1.transform.localScale = Vector3.Lerp(ballLocalScale1, new Vector3(0f, 0f, 0f), t1 / 1f);
+                ball1.transform.localScale = Vector3.Lerp(ballLocalScale1, Vector3.zero, t1 / 1f);
                 ball1.transform.position = Vector3.Lerp(ballPosition1, gate1.transform.position, t1 / 1f);
 
                 // Physics is turned off while the ball is moved by hand; otherwise gravity and
@@ -140,7 +140,7 @@ public class GateControl : MonoBehaviour {
             if (t3 < 1)
             {
                 t3 += Time.deltaTime;
-                ball2.transform.localScale = Vector3.Lerp(ballLocalScale2, new Vector3(0f, 0f, 0f), t3 / 1f);
+                ball2.transform.localScale = Vector3.Lerp(ballLocalScale2, Vector3.zero, t3 / 1f);
                 ball2.transform.position = Vector3.Lerp(ballPosition2, gate1.transform.position, t3 / 1f);
 
                 ball2.GetComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
@@ -184,7 +184,7 @@ public class GateControl : MonoBehaviour {
         {
             t2 += Time.deltaTime;
             ball1.transform.position = Vector3.Lerp(gate2.transform.position, temp, t2 / 1f);
-            ball1.transform.localScale = Vector3.Lerp(new Vector3(0f, 0f, 0f), ballLocalScale1, t2 / 1f);
+            ball1.transform.localScale = Vector3.Lerp(Vector3.zero, ballLocalScale1, t2 / 1f);
             yield break;
  
         }
@@ -219,7 +219,7 @@ public class GateControl : MonoBehaviour {
             {
                 t2 += Time.deltaTime;
                 ball1.transform.position = Vector3.Lerp(gate2.transform.position, temp, t2 / 1f);
-                ball1.transform.localScale = Vector3.Lerp(new Vector3(0f, 0f, 0f), ballLocalScale1, t2 / 1f);
+                ball1.transform.localScale = Vector3.Lerp(Vector3.zero, ballLocalScale1, t2 / 1f);
                 yield break;
             }
             else
@@ -269,7 +269,7 @@ public class GateControl : MonoBehaviour {
             {
                 t4 += Time.deltaTime;
                 ball2.transform.position = Vector3.Lerp(gate2.transform.position, temp, t4 / 1f);
-                ball2.transform.localScale = Vector3.Lerp(new Vector3(0f, 0f, 0f), ballLocalScale2, t4 / 1f);
+                ball2.transform.localScale = Vector3.Lerp(Vector3.zero, ballLocalScale2, t4 / 1f);
                 yield break;
 
             }
@@ -304,7 +304,7 @@ public class GateControl : MonoBehaviour {
             {
                 t4 += Time.deltaTime;
                 ball2.transform.position = Vector3.Lerp(gate2.transform.position, temp, t4 / 1f);
-                ball2.transform.localScale = Vector3.Lerp(new Vector3(0f, 0f, 0f), ballLocalScale2, t4 / 1f);
+                ball2.transform.localScale = Vector3.Lerp(Vector3.zero, ballLocalScale2, t4 / 1f);
                 yield break;
             }
             else

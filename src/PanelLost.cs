@@ -25,7 +25,7 @@ public class PanelLost : MonoBehaviour {
         yield return new WaitForSeconds(0.5f);
         // After half a second the screenshot is moved to sibling index 9, which changes its draw
         // order among the panel's children.
-        ScreenShot.gameObject.transform.SetSiblingIndex(9);
+        ScreenShot.transform.SetSiblingIndex(9);
         yield return new WaitForSeconds(1f);
         // The fall animation starts 1.5 seconds after Start, counting both waits.
         H.GetComponent<Animator>().SetBool("Fall", true);

@@ -33,8 +33,8 @@ public class PanelReward : MonoBehaviour {
         click2 = false;
         click3 = false;
         
-        // Each video reward can be claimed only once per install, as recorded by its DoneReward
-        // flag.
+        // Each video reward can be claimed once a day, as recorded by its DoneReward flag, which
+        // the first start of a new day clears.
         if (PlayerPrefs.GetInt("DoneReward1", 0) == 0)
         {
             done1 = false;

@@ -110,10 +110,10 @@ public class PanelSelectLevel : MonoBehaviour
             {
                 if (ImageChapter1[i] != null)
                 {
-                    container.GetChild((i)).GetComponent<Image>().sprite = ImageChapter1[i];
+                    container.GetChild(i).GetComponent<Image>().sprite = ImageChapter1[i];
                 }
-                int scaleS = PlayerPrefs.GetInt("StarLevel" + (i + 1) + "Chapter1", 0);
-                ShowStarLevel(scaleS, container.GetChild((i)).gameObject, hidenStar, star);
+                int starCount = PlayerPrefs.GetInt("StarLevel" + (i + 1) + "Chapter1", 0);
+                ShowStarLevel(starCount, container.GetChild(i).gameObject, hidenStar, star);
 
                 ShowLockAndUnlock(i + 1, 1);
             }
@@ -123,8 +123,8 @@ public class PanelSelectLevel : MonoBehaviour
                 {
                     container.GetChild(i).GetComponent<Image>().sprite = ImageChapter2[i];
                 }
-                int scaleS = PlayerPrefs.GetInt("StarLevel" + (i + 1) + "Chapter2", 0);
-                ShowStarLevel(scaleS, container.GetChild(i).gameObject, hidenStar, star);
+                int starCount = PlayerPrefs.GetInt("StarLevel" + (i + 1) + "Chapter2", 0);
+                ShowStarLevel(starCount, container.GetChild(i).gameObject, hidenStar, star);
 
                 ShowLockAndUnlock(i + 1, 2);
             }
@@ -134,8 +134,8 @@ public class PanelSelectLevel : MonoBehaviour
                 {
                     container.GetChild(i).GetComponent<Image>().sprite = ImageChapter3[i];
                 }
-                int scaleS = PlayerPrefs.GetInt("StarLevel" + (i + 1) + "Chapter3", 0);
-                ShowStarLevel(scaleS, container.GetChild(i).gameObject, hidenStar, star);
+                int starCount = PlayerPrefs.GetInt("StarLevel" + (i + 1) + "Chapter3", 0);
+                ShowStarLevel(starCount, container.GetChild(i).gameObject, hidenStar, star);
                 ShowLockAndUnlock(i + 1, 3);
             }
             if (chapter == 4)
@@ -144,8 +144,8 @@ public class PanelSelectLevel : MonoBehaviour
                 {
                     container.GetChild(i).GetComponent<Image>().sprite = ImageChapter4[i];
                 }
-                int scaleS = PlayerPrefs.GetInt("StarLevel" + (i + 1) + "Chapter4", 0);
-                ShowStarLevel(scaleS, container.GetChild(i).gameObject, hidenStar, star);
+                int starCount = PlayerPrefs.GetInt("StarLevel" + (i + 1) + "Chapter4", 0);
+                ShowStarLevel(starCount, container.GetChild(i).gameObject, hidenStar, star);
                 ShowLockAndUnlock(i + 1, 4);
             }
             if (chapter == 5)
@@ -154,12 +154,12 @@ public class PanelSelectLevel : MonoBehaviour
                 {
                     container.GetChild(i).GetComponent<Image>().sprite = ImageChapter5[i];
                 }
-                int scaleS = PlayerPrefs.GetInt("StarLevel" + (i + 1) + "Chapter5", 0);
-                ShowStarLevel(scaleS, container.GetChild(i).gameObject, hidenStar, star);
+                int starCount = PlayerPrefs.GetInt("StarLevel" + (i + 1) + "Chapter5", 0);
+                ShowStarLevel(starCount, container.GetChild(i).gameObject, hidenStar, star);
                 ShowLockAndUnlock(i + 1, 5);
             }
-            RectTransform maps = container.GetChild(i).GetComponent<RectTransform>();
-            Vector2 newPosition = new Vector2(0, 0);
+            RectTransform tile = container.GetChild(i).GetComponent<RectTransform>();
+            Vector2 newPosition = Vector2.zero;
             //Tại đây mình định nghĩa vị trí của các phần tử tương ứng trên màn hình
             if (i == 0)
             {
@@ -219,13 +219,13 @@ public class PanelSelectLevel : MonoBehaviour
                 newPosition = new Vector2(-containerWidth / 2 + 1070f * ((i + 1) / 6 - 1) + offset * 2.5f + 675, -115f);
             }
 
-            maps.anchoredPosition = newPosition;
+            tile.anchoredPosition = newPosition;
         }
         // The page holding the last reached level is (level - 1) / 6 for level >= 1. Level 12
         // gives page 1 and level 13 gives page 2. The normalized scroll value is that page over
         // the last page index, so page 1 of 3 is 0.5.
-        int chapter3 = PlayerPrefs.GetInt("ChapterNumber");
-        int level = PlayerPrefs.GetInt("LevelCurrentC" + chapter3);
+        int currentChapter = PlayerPrefs.GetInt("ChapterNumber");
+        int level = PlayerPrefs.GetInt("LevelCurrentC" + currentChapter);
         int pastPage = 0;
         if (level <= 6)
         {
@@ -411,8 +411,8 @@ public class PanelSelectLevel : MonoBehaviour
             if (ImageChapter1[level - 1] != null) Destroy(ImageChapter1[level - 1].texture);
             ImageChapter1[level - 1] = s;
             container.GetChild(level - 1).GetComponent<Image>().sprite = ImageChapter1[level - 1];
-            int scaleS = PlayerPrefs.GetInt("StarLevel" + level + "Chapter1", 0);
-            ShowStarLevel(scaleS, container.GetChild(level - 1).gameObject, hidenStar, star);
+            int starCount = PlayerPrefs.GetInt("StarLevel" + level + "Chapter1", 0);
+            ShowStarLevel(starCount, container.GetChild(level - 1).gameObject, hidenStar, star);
             ShowLockAndUnlock(level + 1, 1);
         }
         if (chapter == 2)
@@ -420,8 +420,8 @@ public class PanelSelectLevel : MonoBehaviour
             if (ImageChapter2[level - 1] != null) Destroy(ImageChapter2[level - 1].texture);
             ImageChapter2[level - 1] = s;
             container.GetChild(level - 1).GetComponent<Image>().sprite = ImageChapter2[level - 1];
-            int scaleS = PlayerPrefs.GetInt("StarLevel" + level + "Chapter2", 0);
-            ShowStarLevel(scaleS, container.GetChild(level - 1).gameObject, hidenStar, star);
+            int starCount = PlayerPrefs.GetInt("StarLevel" + level + "Chapter2", 0);
+            ShowStarLevel(starCount, container.GetChild(level - 1).gameObject, hidenStar, star);
             ShowLockAndUnlock(level + 1, 2);
         }
         if (chapter == 3)
@@ -429,8 +429,8 @@ public class PanelSelectLevel : MonoBehaviour
             if (ImageChapter3[level - 1] != null) Destroy(ImageChapter3[level - 1].texture);
             ImageChapter3[level - 1] = s;
             container.GetChild(level - 1).GetComponent<Image>().sprite = ImageChapter3[level - 1];
-            int scaleS = PlayerPrefs.GetInt("StarLevel" + level + "Chapter3", 0);
-            ShowStarLevel(scaleS, container.GetChild(level - 1).gameObject, hidenStar, star);
+            int starCount = PlayerPrefs.GetInt("StarLevel" + level + "Chapter3", 0);
+            ShowStarLevel(starCount, container.GetChild(level - 1).gameObject, hidenStar, star);
             ShowLockAndUnlock(level + 1, 3);
         }
         if (chapter == 4)
@@ -438,8 +438,8 @@ public class PanelSelectLevel : MonoBehaviour
             if (ImageChapter4[level - 1] != null) Destroy(ImageChapter4[level - 1].texture);
             ImageChapter4[level - 1] = s;
             container.GetChild(level - 1).GetComponent<Image>().sprite = ImageChapter4[level - 1];
-            int scaleS = PlayerPrefs.GetInt("StarLevel" + level + "Chapter4", 0);
-            ShowStarLevel(scaleS, container.GetChild(level - 1).gameObject, hidenStar, star);
+            int starCount = PlayerPrefs.GetInt("StarLevel" + level + "Chapter4", 0);
+            ShowStarLevel(starCount, container.GetChild(level - 1).gameObject, hidenStar, star);
             ShowLockAndUnlock(level + 1, 4);
         }
         if (chapter == 5)
@@ -447,8 +447,8 @@ public class PanelSelectLevel : MonoBehaviour
             if (ImageChapter5[level - 1] != null) Destroy(ImageChapter5[level - 1].texture);
             ImageChapter5[level - 1] = s;
             container.GetChild(level - 1).GetComponent<Image>().sprite = ImageChapter5[level - 1];
-            int scaleS = PlayerPrefs.GetInt("StarLevel" + level + "Chapter5", 0);
-            ShowStarLevel(scaleS, container.GetChild(level - 1).gameObject, hidenStar, star);
+            int starCount = PlayerPrefs.GetInt("StarLevel" + level + "Chapter5", 0);
+            ShowStarLevel(starCount, container.GetChild(level - 1).gameObject, hidenStar, star);
             ShowLockAndUnlock(level + 1, 5);
         }
         StartCoroutine(Wait());
@@ -482,8 +482,8 @@ public class PanelSelectLevel : MonoBehaviour
                 {
                     container.GetChild(i).GetComponent<Image>().sprite = defaultSprite;
                 }
-                int scaleS = PlayerPrefs.GetInt("StarLevel" + (i + 1) + "Chapter1", 0);
-                ShowStarLevel(scaleS, container.GetChild(i).gameObject, hidenStar, star);
+                int starCount = PlayerPrefs.GetInt("StarLevel" + (i + 1) + "Chapter1", 0);
+                ShowStarLevel(starCount, container.GetChild(i).gameObject, hidenStar, star);
                 if (i > 0)
                 {
                     ShowLockAndUnlock(i + 1, 1);
@@ -505,8 +505,8 @@ public class PanelSelectLevel : MonoBehaviour
                 {
                     container.GetChild(i).GetComponent<Image>().sprite = defaultSprite;
                 }
-                int scaleS = PlayerPrefs.GetInt("StarLevel" + (i + 1) + "Chapter2", 0);
-                ShowStarLevel(scaleS, container.GetChild(i).gameObject, hidenStar, star);
+                int starCount = PlayerPrefs.GetInt("StarLevel" + (i + 1) + "Chapter2", 0);
+                ShowStarLevel(starCount, container.GetChild(i).gameObject, hidenStar, star);
                 ShowLockAndUnlock(i + 1, 2);
             }
             if (chapter == 3)
@@ -519,8 +519,8 @@ public class PanelSelectLevel : MonoBehaviour
                 {
                     container.GetChild(i).GetComponent<Image>().sprite = defaultSprite;
                 }
-                int scaleS = PlayerPrefs.GetInt("StarLevel" + (i + 1) + "Chapter3", 0);
-                ShowStarLevel(scaleS, container.GetChild(i).gameObject, hidenStar, star);
+                int starCount = PlayerPrefs.GetInt("StarLevel" + (i + 1) + "Chapter3", 0);
+                ShowStarLevel(starCount, container.GetChild(i).gameObject, hidenStar, star);
                 ShowLockAndUnlock(i + 1, 3);
             }
             if (chapter == 4)
@@ -533,8 +533,8 @@ public class PanelSelectLevel : MonoBehaviour
                 {
                     container.GetChild(i).GetComponent<Image>().sprite = defaultSprite;
                 }
-                int scaleS = PlayerPrefs.GetInt("StarLevel" + (i + 1) + "Chapter4", 0);
-                ShowStarLevel(scaleS, container.GetChild(i).gameObject, hidenStar, star);
+                int starCount = PlayerPrefs.GetInt("StarLevel" + (i + 1) + "Chapter4", 0);
+                ShowStarLevel(starCount, container.GetChild(i).gameObject, hidenStar, star);
                 ShowLockAndUnlock(i + 1, 4);
             }
             if (chapter == 5)
@@ -547,8 +547,8 @@ public class PanelSelectLevel : MonoBehaviour
                 {
                     container.GetChild(i).GetComponent<Image>().sprite = defaultSprite;
                 }
-                int scaleS = PlayerPrefs.GetInt("StarLevel" + (i + 1) + "Chapter5", 0);
-                ShowStarLevel(scaleS, container.GetChild(i).gameObject, hidenStar, star);
+                int starCount = PlayerPrefs.GetInt("StarLevel" + (i + 1) + "Chapter5", 0);
+                ShowStarLevel(starCount, container.GetChild(i).gameObject, hidenStar, star);
                 ShowLockAndUnlock(i + 1, 5);
             }
         }

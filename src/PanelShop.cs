@@ -247,7 +247,7 @@ public class PanelShop : MonoBehaviour
 					SetTextButtonBuy((PlayerPrefs.GetInt("InkType2", 0) == 1), (PlayerPrefs.GetInt("InkType", 0) == 2), "1000");
 					IAPManager.Instance.idI = 2;
 				}
-				else if ((v.x <= -885 && v.x >= -1250))
+				else if (v.x <= -885 && v.x >= -1250)
 				{
 					SetLocalScale(3, 3, 7);
 					SetTextButtonBuy((PlayerPrefs.GetInt("InkType3", 0) == 1), (PlayerPrefs.GetInt("InkType", 0) == 3), "1000");
@@ -302,7 +302,7 @@ public class PanelShop : MonoBehaviour
 					SetTextButtonBuy((PlayerPrefs.GetInt("BGType2", 0) == 1), (PlayerPrefs.GetInt("BGType", 0) == 2), "5000");
 					IAPManager.Instance.idBG = 2;
 				}
-				else if ((v.x <= -885 && v.x >= -1250))
+				else if (v.x <= -885 && v.x >= -1250)
 				{
 					SetLocalScale(4, 3, 8);
 					SetTextButtonBuy((PlayerPrefs.GetInt("BGType3", 0) == 1), (PlayerPrefs.GetInt("BGType", 0) == 3), "6000");
@@ -338,7 +338,7 @@ public class PanelShop : MonoBehaviour
 		}
 	}
 
-	public void SetTextButtonBuy(bool own, bool usingg, string price)
+	public void SetTextButtonBuy(bool own, bool inUse, string price)
 	{
 		if (!own)
 		{
@@ -349,7 +349,7 @@ public class PanelShop : MonoBehaviour
 		else
 		{
 			imgGold.SetActive(false);
-			if (usingg)
+			if (inUse)
 			{
 				txtPrice.text = "Using";
 				btnBuy.GetComponent<Image>().sprite = spriteBtnRed;
@@ -363,7 +363,7 @@ public class PanelShop : MonoBehaviour
 	}
 	public void SetLocalScale(int contentNum, int num, int childNum)
 	{
-		Content[contentNum].transform.GetChild(num).transform.localScale = new Vector3(1.1f, 1.1f, 1.1f);
+		Content[contentNum].transform.GetChild(num).localScale = new Vector3(1.1f, 1.1f, 1.1f);
 		if (contentNum != 4)
 		{
 			Content[contentNum].transform.GetChild(num).Find("ef").gameObject.SetActive(false);
@@ -374,7 +374,7 @@ public class PanelShop : MonoBehaviour
 		{
 			if (i != num)
 			{
-				Content[contentNum].transform.GetChild(i).transform.localScale = new Vector3(0.85f, 0.85f, 0.85f);
+				Content[contentNum].transform.GetChild(i).localScale = new Vector3(0.85f, 0.85f, 0.85f);
 				if (contentNum != 4)
 				{
 					Content[contentNum].transform.GetChild(i).Find("ef").gameObject.SetActive(true);

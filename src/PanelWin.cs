@@ -167,10 +167,10 @@ public class PanelWin : MonoBehaviour
             txtCurrentUser.text = string.Empty + PlayerPrefs.GetString("FullName");
             txtUserInk.text = "" + PlayerPrefs.GetFloat("YourBestC" + chapter + "L" + level) + "%";
 
-            int IDD = PlayerPrefs.GetInt("id");
+            int id = PlayerPrefs.GetInt("id");
             if (PlayerPrefs.GetFloat("YourBestC" + chapter + "L" + level, 101) < ProcessInLevel.Instance.top3)
             {
-                GamePlayController.Instance.PostPointToServer(IDD, chapter, level, PlayerPrefs.GetFloat("YourBestC" + chapter + "L" + level, 101));
+                GamePlayController.Instance.PostPointToServer(id, chapter, level, PlayerPrefs.GetFloat("YourBestC" + chapter + "L" + level, 101));
             }
 
             StartCoroutine(_GetTopPoint(chapter, level));
@@ -251,7 +251,7 @@ public class PanelWin : MonoBehaviour
     IEnumerator SetOrder()
     {
         yield return new WaitForSeconds(0.5f);
-        ScreenShot.gameObject.transform.SetSiblingIndex(3);
+        ScreenShot.transform.SetSiblingIndex(3);
     }
 
     IEnumerator ShowTxtLevel(int level)
@@ -373,8 +373,7 @@ public class PanelWin : MonoBehaviour
         UISound.Instance.PlayClick();
         ShowAdsAfterState();
         StartCoroutine(EndFrame());
-        int level;
-        level = PlayerPrefs.GetInt("LoadLevelNumber") + 1;
+        int level = PlayerPrefs.GetInt("LoadLevelNumber") + 1;
         if (level <= 100)
         {
             PlayerPrefs.SetInt("LoadLevelNumber", level);
@@ -574,10 +573,10 @@ public class PanelWin : MonoBehaviour
         UISound.Instance.PlayClick();
         if (inputName.text != string.Empty)
         {
-            string idD = PlayerPrefs.GetString("idDeviceUserName");
+            string idDeviceUserName = PlayerPrefs.GetString("idDeviceUserName");
             int chapter = PlayerPrefs.GetInt("ChapterNumber", 1);
             int level = PlayerPrefs.GetInt("LoadLevelNumber", 1);
-            StartCoroutine(PostName(idD, inputName.text, chapter, level, (float)UIController.Instance._point));
+            StartCoroutine(PostName(idDeviceUserName, inputName.text, chapter, level, (float)UIController.Instance._point));
 
             PlayerPrefs.SetString("FullName", inputName.text);
             PlayerPrefs.Save();
@@ -614,19 +613,19 @@ public class PanelWin : MonoBehaviour
                 {
                     string jsonData1 = www1.downloadHandler.text;
                     User user = User.FromJson(jsonData1);
-                    long idd = 0;
+                    long userId = 0;
                     for (int i = 0; i < user.DataResponse.Length; i++)
                     {
                         if (user.DataResponse[i].UserName == idDeviceUserName)
                         {
-                            idd = user.DataResponse[i].Id;
+                            userId = user.DataResponse[i].Id;
                             break;
                         }
                     }
                     // With no listed user for this device there is nothing to delete, and posting
                     // again would only get the same answer.
-                    if (idd == 0) yield break;
-                    using UnityWebRequest www3 = UnityWebRequest.Get("http://203.0.113.10:8081/api/Users/DeleteUsers?Id=" + idd + "&");
+                    if (userId == 0) yield break;
+                    using UnityWebRequest www3 = UnityWebRequest.Get("http://203.0.113.10:8081/api/Users/DeleteUsers?Id=" + userId + "&");
                     yield return www3.SendWebRequest();
                     if (www3.isNetworkError || www3.isHttpError)
                     {
@@ -642,12 +641,12 @@ public class PanelWin : MonoBehaviour
             else
             {
                 Debug.Log("Name post complete!");
-                ConvertJsonGetId.IdUser test = ConvertJsonGetId.IdUser.FromJson(jsonData);
-                if (test != null)
+                ConvertJsonGetId.IdUser idUser = ConvertJsonGetId.IdUser.FromJson(jsonData);
+                if (idUser != null)
                 {
-                    long IDD = test.DataResponse.Id;
-                    PlayerPrefs.SetInt("id", (int)IDD);
-                    GamePlayController.Instance.PostPointToServer(IDD, chapter, level, point);
+                    long id = idUser.DataResponse.Id;
+                    PlayerPrefs.SetInt("id", (int)id);
+                    GamePlayController.Instance.PostPointToServer(id, chapter, level, point);
                     StartCoroutine(_GetTopPoint(chapter, level));
                 }
             }

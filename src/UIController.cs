@@ -133,25 +133,24 @@ public class UIController : MonoBehaviour {
     }
     public void ShowPanelWin()
     {
-        GameObject temp = (GameObject)Instantiate(Resources.Load("PanelWin"), transform);
+        Instantiate(Resources.Load("PanelWin"), transform);
     }
 
     public void ShowPanelLost()
     {
 
-        GameObject temp = (GameObject)Instantiate(Resources.Load("PanelLost"), transform);
+        Instantiate(Resources.Load("PanelLost"), transform);
     }
     public void ShowPanelSelectLevel()
     {
         UISound.Instance.PlayOpen();
         StartCoroutine(EndFrame());
         PanelSelectLevel.SetActive(true);
-        PanelSelectLevel a = PanelSelectLevel.GetComponent<PanelSelectLevel>();
-        a.SetPagePos();
-        a.scrollRect.gameObject.SetActive(true);
-        Color temp = new Color32(255, 255, 255, 255);
-        a.btnLeft.GetComponent<Image>().color = temp;
-        a.btnRight.GetComponent<Image>().color = temp;
+        PanelSelectLevel selectLevel = PanelSelectLevel.GetComponent<PanelSelectLevel>();
+        selectLevel.SetPagePos();
+        selectLevel.scrollRect.gameObject.SetActive(true);
+        selectLevel.btnLeft.GetComponent<Image>().color = Color.white;
+        selectLevel.btnRight.GetComponent<Image>().color = Color.white;
         GamePlayController.Instance.StopDraw();
         FBManagerEvent.Instance.PostGoToSeleclevel();
     }
@@ -164,7 +163,7 @@ public class UIController : MonoBehaviour {
         // instantiated only once.
         if (transform.Find("PanelChapter(Clone)") == null)
         {
-            GameObject panelChapter = (GameObject)Instantiate(Resources.Load("PanelChapter"), transform);
+            Instantiate(Resources.Load("PanelChapter"), transform);
         }
         else
         {
@@ -190,13 +189,13 @@ public class UIController : MonoBehaviour {
         // SetParent keeps the world position by default, which can change the local scale, so the
         // scale is reset to 1. SetAsLastSibling draws the shop above its siblings.
         panelShop.transform.SetParent(transform);
-        panelShop.GetComponent<RectTransform>().localScale = new Vector3(1f, 1f, 1f);
+        panelShop.GetComponent<RectTransform>().localScale = Vector3.one;
         panelShop.transform.SetAsLastSibling();
     }
     public void ShowPanelReward()
     {
         UISound.Instance.PlayClick();
-        GameObject temp = (GameObject)Instantiate(Resources.Load("PanelReward"), transform);
+        Instantiate(Resources.Load("PanelReward"), transform);
         GamePlayController.Instance.StopDraw();
         UISound.Instance.PlayOpen();
         FBManagerEvent.Instance.PostVideoRewardClick();
